@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace game_core
+{
+    /// <summary>
+    /// View of a scene object found by name while it is still active; active shows or hides it.
+    /// </summary>
+    public class PanelView
+    {
+        protected GameObject _gameObject;
+
+        public PanelView(string name)
+        {
+            _gameObject = GameObject.Find(name);
+        }
+
+        public bool active
+        {
+            get { return _gameObject.activeSelf; }
+            set { _gameObject.SetActive(value); }
+        }
+    }
+}
