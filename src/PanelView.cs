@@ -16,7 +16,6 @@ namespace game_core
 
         public bool active
         {
-            get { return _gameObject.activeSelf; }
             set { _gameObject.SetActive(value); }
         }
     }

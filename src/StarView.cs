@@ -11,7 +11,6 @@ namespace game_core
 
         public bool activeStar
         {
-            get { return active; }
             set { active = value; }
         }
     }

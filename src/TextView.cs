@@ -13,7 +13,6 @@ namespace game_core
 
         public string text
         {
-            get { return _gameObject.GetComponent<Text>().text; }
             set { _gameObject.GetComponent<Text>().text = value; }
         }
     }
