@@ -65,7 +65,7 @@ public static class Scenes
 
     /// <summary>
     /// The car at 0 faces the parking spot at 10 and a wall at 18. Odd levels have a gearbox and
-    /// a timer; even ones drive on the pedals alone.
+    /// a timer; even ones have no gearbox object and drive on the pedals alone.
     /// </summary>
     static void BuildLevel(int level)
     {
@@ -77,9 +77,8 @@ public static class Scenes
         car.AddComponent<ackMotorBehaviour>();
         Make("throttle").AddComponent<throttleBehaviour>();
         Make("brake").AddComponent<throttleBehaviour>().negative = true;
-        GameObject gearbox = Make("gearbox");
         if (level % 2 == 1)
-            gearbox.AddComponent<gearBehaviour>();
+            Make("gearbox").AddComponent<gearBehaviour>();
         Make("audio_throttle").AddComponent<AudioSource>();
         Make("pauseMenu");
         Make("gameOverMenu");
@@ -175,7 +174,7 @@ public static class Scenes
         if (scene == "select")
             return scene + string.Concat(Enumerable.Range(1, 3).Select(ShowButton));
         Rigidbody2D car = built["car"].GetComponent<Rigidbody2D>();
-        gearBehaviour gear = built["gearbox"].GetComponent<gearBehaviour>();
+        gearBehaviour gear = built.ContainsKey("gearbox") ? built["gearbox"].GetComponent<gearBehaviour>() : null;
         string menus = string.Join(",", new[] { "pauseMenu", "gameOverMenu", "levelCompletedMenu" }.Where(m => built[m].activeSelf));
         return string.Format(CultureInfo.InvariantCulture, "{0} x {1:0.00} speed {2:0.00} {3} pitch {4:0.00} timer {5} menus [{6}] stars {7}",
             scene, car.transform.position.x, car.velocity.magnitude, gear == null ? "pedals" : (gear.gearFlag ? "forward" : "reverse"),

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace game_core
 {
     /// <summary>
-    /// View of a scene object found by name while it is still active; active shows or hides it.
+    /// View of a scene object found by name while it is still active; active shows or hides it,
+    /// and does nothing when the scene has no such object.
     /// </summary>
     public class PanelView
     {
@@ -16,7 +17,11 @@ namespace game_core
 
         public bool active
         {
-            set { _gameObject.SetActive(value); }
+            set
+            {
+                if (_gameObject != null)
+                    _gameObject.SetActive(value);
+            }
         }
     }
 }

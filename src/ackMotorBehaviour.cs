@@ -39,8 +39,12 @@ public class ackMotorBehaviour : MonoBehaviour
         _startDrag = _rigidbody.drag;
         _inputThrottlePedal = GameObject.Find("throttle").GetComponent<throttleBehaviour>();
         _inputBreakPedal = GameObject.Find("brake").GetComponent<throttleBehaviour>();
-        _audioEngine = GameObject.Find("audio_throttle").GetComponent<AudioSource>();
-        _gearBox = GameObject.Find("gearbox").GetComponent<gearBehaviour>();
+        GameObject audioObject = GameObject.Find("audio_throttle");
+        if (audioObject != null)
+            _audioEngine = audioObject.GetComponent<AudioSource>();
+        GameObject gearObject = GameObject.Find("gearbox");
+        if (gearObject != null)
+            _gearBox = gearObject.GetComponent<gearBehaviour>();
         if (_audioEngine != null)
             _throttlePitch = _audioEngine.GetComponent<AudioSource>().pitch;
     }

@@ -80,6 +80,12 @@ public class GameTests
         car = Get("car").GetComponent<Rigidbody2D>();
         Run("brake", "wait 30");
         Assert.True(car.velocity.x < 0f);
+
+        // Without the engine audio object the car still drives.
+        Run("release", "select", "click 2");
+        Get("audio_throttle").SetActive(false);
+        Run("wait 125", "brake", "wait 30");
+        Assert.True(Get("car").GetComponent<Rigidbody2D>().velocity.x < 0f);
     }
 
     [Fact]
