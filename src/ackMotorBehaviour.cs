@@ -46,7 +46,7 @@ public class ackMotorBehaviour : MonoBehaviour
         if (gearObject != null)
             _gearBox = gearObject.GetComponent<gearBehaviour>();
         if (_audioEngine != null)
-            _throttlePitch = _audioEngine.GetComponent<AudioSource>().pitch;
+            _throttlePitch = _audioEngine.pitch;
     }
 
     void Update()
@@ -57,15 +57,15 @@ public class ackMotorBehaviour : MonoBehaviour
     void motorBehaviour()
     {
         if (_gearBox != null)
-            behaviourOne();
+            gearboxBehaviour();
         else
-            behaviourTwo();
+            pedalBehaviour();
     }
 
-    void behaviourOne()
+    void gearboxBehaviour()
     {
         // True front, false back.
-        float gFlag = _gearBox.gearFlag ? 1f: -1f;
+        float direction = _gearBox.gearFlag ? 1f: -1f;
 
         float valThrottle = 0f;
         // A non-zero Vertical axis overrides the pedals and feeds both values: positive acts as
@@ -93,14 +93,14 @@ public class ackMotorBehaviour : MonoBehaviour
         if (valThrottle > 0.01f)
         {
             // In reverse gear the throttle pushes backwards and caps speed at maxSpeedBackward.
-            if (gFlag < 0f)
+            if (direction < 0f)
             {
                 _rigidbody.AddForce(transform.right * -backwardAcceleration * Time.deltaTime);
                 _rigidbody.velocity = Vector2.ClampMagnitude(_rigidbody.velocity, maxSpeedBackward);
             }
             else
             {
-                _rigidbody.AddForce(transform.right * forwardAcceleration * Time.deltaTime * gFlag);
+                _rigidbody.AddForce(transform.right * forwardAcceleration * Time.deltaTime * direction);
                 _rigidbody.velocity = Vector2.ClampMagnitude(_rigidbody.velocity, maxSpeed);
             }
         }
@@ -123,7 +123,7 @@ public class ackMotorBehaviour : MonoBehaviour
         engineSound(valThrottle, speedGearChange);
     }
 
-    void behaviourTwo()
+    void pedalBehaviour()
     {
         float valThrottle = 0f;
         if (_inputThrottlePedal != null && Input.GetAxis("Vertical") == 0f)
@@ -175,7 +175,7 @@ public class ackMotorBehaviour : MonoBehaviour
     {
         // A new random base pitch every frame adds engine jitter.
         _throttlePitch = Random.Range(pitchThrottleRange.x, pitchThrottleRange.y);
-        float aux = (maxThrottlePitch - _throttlePitch);
+        float pitchSpan = (maxThrottlePitch - _throttlePitch);
         // Volume and gear update only at a band boundary or once speed reaches the current gear's
         // top.
         if (speed % gRange <= 0.01f || gRange * _gear <= speed)
@@ -189,7 +189,7 @@ public class ackMotorBehaviour : MonoBehaviour
             {
 
                 if (_audioEngine != null)
-                    _audioEngine.pitch = _throttlePitch + (aux / 2f);
+                    _audioEngine.pitch = _throttlePitch + (pitchSpan / 2f);
             }
             else
             {
@@ -201,6 +201,6 @@ public class ackMotorBehaviour : MonoBehaviour
         // This final clamp replaces any pitch set above. With gRange 5, speed 7, base 0.5 and max
         // 2, gear is 1 and pitch = 0.5 + 1.5 / 10 * 7 = 1.55.
         if (_audioEngine != null)
-            _audioEngine.pitch = Mathf.Clamp(_throttlePitch + (aux / (gRange * (_gear + 1))) * speed, _throttlePitch, maxThrottlePitch);
+            _audioEngine.pitch = Mathf.Clamp(_throttlePitch + (pitchSpan / (gRange * (_gear + 1))) * speed, _throttlePitch, maxThrottlePitch);
     }
 }
