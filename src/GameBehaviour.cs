@@ -552,7 +552,7 @@ public class GameBehaviour : MonoBehaviour
         int record = PlayerPrefs.GetInt(SceneManager.GetActiveScene().name + "_stars");
         int points = (int) _achievementPoints / starValue;
         float timeRecord = PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name + "_time");
-        float aux = 0;
+        float levelNumber = 0;
 
         // Ties still save, so a faster time at equal stars can replace the record.
         if (record <= points)
@@ -571,15 +571,15 @@ public class GameBehaviour : MonoBehaviour
         StatsController.score += (int) _achievementPoints;
 
         // Removes every character that does not start a number, so "level_3" parses as 3. If
-        // parsing fails, aux is 0.
+        // parsing fails, levelNumber is 0.
         float.TryParse(
             System.Text.RegularExpressions.Regex.Replace(SceneManager.GetActiveScene().name, @"(?:(?!([-+]?[0-9]*\.?[0-9]+([eE][-+]?[0-9]+)?)).)", string.Empty),
-            System.Globalization.NumberStyles.Any, null, out aux);
+            System.Globalization.NumberStyles.Any, null, out levelNumber);
         
         
         // Only clearing the highest unlocked level unlocks the next one. With the default
         // dividers, 3000 points give 300 coins there and 30 on a replay.
-        if (StatsController.level <= aux)
+        if (StatsController.level <= levelNumber)
         {
             StatsController.coins += ((int) _achievementPoints) / pointsDivider;
             StatsController.level++;
