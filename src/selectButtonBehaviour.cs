@@ -49,37 +49,37 @@ public class selectButtonBehaviour : ButtonBehaviour
             // A missing key reads as 0, which the next line shows as "--/--". A time of 12.34
             // shows as "12.3s".
             float time = PlayerPrefs.GetFloat("level_" + level + "_time");
-            _time.GetComponent<Text>().text = time.ToString((time > 0.01f ? "0.0s" : "--/--"));
+            _time.text = time.ToString((time > 0.01f ? "0.0s" : "--/--"));
             int stars = PlayerPrefs.GetInt("level_" + level + "_stars");
             // Zero stars, or any value outside 1..3, dims all three stars.
             switch (stars)
             {
                 case 1:
                 {
-                    ToggleSmoothVisibleStar(_star1, true);
-                    ToggleSmoothVisibleStar(_star2, false);
-                    ToggleSmoothVisibleStar(_star3, false);
+                    SetStarVisible(_star1, true);
+                    SetStarVisible(_star2, false);
+                    SetStarVisible(_star3, false);
                     break;
                 }
                 case 2:
                 {
-                    ToggleSmoothVisibleStar(_star1, true);
-                    ToggleSmoothVisibleStar(_star2, true);
-                    ToggleSmoothVisibleStar(_star3, false);
+                    SetStarVisible(_star1, true);
+                    SetStarVisible(_star2, true);
+                    SetStarVisible(_star3, false);
                     break;
                 }
                 case 3:
                 {
-                    ToggleSmoothVisibleStar(_star1, true);
-                    ToggleSmoothVisibleStar(_star2, true);
-                    ToggleSmoothVisibleStar(_star3, true);
+                    SetStarVisible(_star1, true);
+                    SetStarVisible(_star2, true);
+                    SetStarVisible(_star3, true);
                     break;
                 }
                 default:
                 {
-                    ToggleSmoothVisibleStar(_star1, false);
-                    ToggleSmoothVisibleStar(_star2, false);
-                    ToggleSmoothVisibleStar(_star3, false);
+                    SetStarVisible(_star1, false);
+                    SetStarVisible(_star2, false);
+                    SetStarVisible(_star3, false);
                     break;
                 }
             }
@@ -102,10 +102,10 @@ public class selectButtonBehaviour : ButtonBehaviour
     }
 
 
-    private void ToggleSmoothVisibleStar(Image startImage, bool visible)
+    private void SetStarVisible(Image starImage, bool visible)
     {
         // White leaves the sprite as drawn. The other colour is a translucent grey used for stars
         // not earned.
-        startImage.color = (visible == true ? Color.white : new Color(0.3764706f, 0.3764706f, 0.3764706f, 0.5882353f));
+        starImage.color = (visible == true ? Color.white : new Color(0.3764706f, 0.3764706f, 0.3764706f, 0.5882353f));
     }
 }
